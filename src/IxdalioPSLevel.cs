@@ -73,7 +73,8 @@ public class IxdalioPSLevel : MonoBehaviour {
 	public string NiceTime (float f) {
 		int Minutes = Mathf.FloorToInt (f / 60F);
 		int Seconds = Mathf.FloorToInt (f - Minutes * 60);
-		float centisecondsF = (f * 100) % 100;
+		// Floored, as the seconds are; rounding showed 2.999 s as "0:02:100".
+		float centisecondsF = Mathf.FloorToInt ((f * 100) % 100);
 		string niceTime = string.Format("{0:0}:{1:00}:{2:00}", Minutes, Seconds, centisecondsF);
 		return niceTime;
 	}
