@@ -45,7 +45,7 @@ public abstract class Game : IDisposable {
 		for (float t = 0; t < seconds && !done (); t += 0.05f) {
 			float nose = (player.cacheRB.rotation % 360 + 540) % 360 - 180;
 			// With the engine off, taps again and again until it starts.
-			held = player.engineOn ? player.transform.position.y < 0 && nose < 45 : !held;
+			held = player.engineOn ? player.transform.position.y < 0 && nose < 60 : !held;
 			Host.Jump (held);
 			Host.Run (0.05f);
 		}

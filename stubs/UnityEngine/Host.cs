@@ -63,10 +63,9 @@ namespace UnityEngine {
 			public string method;
 			public double due;
 			public int frame;
-			public long order;
 		}
 
-		public const float frameTime = 0.01f, fixedTime = 0.02f;
+		const float frameTime = 0.01f, fixedTime = 0.02f;
 		internal static readonly List<GameObject> objects = new List<GameObject> ();
 		internal static readonly List<Call> invokes = new List<Call> ();
 		internal static readonly List<(MonoBehaviour owner, IEnumerator routine)> routines = new List<(MonoBehaviour, IEnumerator)> ();
@@ -75,7 +74,6 @@ namespace UnityEngine {
 		internal static bool building;
 		internal static double clock, fixedClock;
 		internal static int frame, activeScene = -1;
-		internal static long calls;
 
 		// The order of registration is the build index.
 		public static void AddScene (string name, Action build) {
@@ -102,7 +100,7 @@ namespace UnityEngine {
 			}
 		}
 
-		// One frame of 0.01 s real time, in Unity's order.
+		// One frame of 0.01 s real time, in Unity's order. Invokes due at once keep the order they were set in.
 		public static void Frame () {
 			frame++;
 			double step = frameTime * (double)Time.timeScale;
@@ -123,7 +121,7 @@ namespace UnityEngine {
 			Time.deltaTime = (float)step;
 			Each ("Update");
 			// An invoke set during this frame waits for a later one.
-			foreach (Call call in invokes.Where (c => c.due <= clock + 1e-9 && c.frame < frame).OrderBy (c => c.due).ThenBy (c => c.order).ToList ()) {
+			foreach (Call call in invokes.Where (c => c.due <= clock + 1e-9 && c.frame < frame).OrderBy (c => c.due).ToList ()) {
 				if (invokes.Remove (call) && call.target.gameObject.activeInHierarchy) {
 					Send (call.target, call.method);
 				}

@@ -103,7 +103,7 @@ namespace UnityEngine {
 		internal bool awake, started;
 
 		public void Invoke (string methodName, float time) {
-			Host.invokes.Add (new Host.Call { target = this, method = methodName, due = Host.clock + time, frame = Host.frame, order = Host.calls++ });
+			Host.invokes.Add (new Host.Call { target = this, method = methodName, due = Host.clock + time, frame = Host.frame });
 		}
 
 		public void CancelInvoke () {
