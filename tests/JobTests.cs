@@ -35,10 +35,11 @@ public class JobTests : Game {
 
 	[Fact]
 	public void LevelSelectShowsSavedTimesStarsAndLocks () {
+		PlayerPrefs.SetString ("level_1_niceTime", "0:12:34");
 		Say ("mode Select");
 		Say ("wait 0.1");
 		string screen = Program.Show ();
-		Assert.Contains ("Level1Button/Time: 0:00:00", screen);
+		Assert.Contains ("Level1Button/Time: 0:12:34", screen);
 		Assert.Contains ("Level2Button/Time: 0:00:00", screen);
 		Assert.Contains ("Level1Button/TimeGoal: GrayStar", screen);
 		Assert.Contains ("Level2Button/Lock: Lock", screen);
