@@ -52,11 +52,15 @@ public static class Program {
 				return "no level " + arg + " button on the screen";
 			}
 			button.Click ();
-		} else if (verb == "plane" && (arg == "next" || arg == "prev") && Shown<IxdalioPSPlaneSelect> ().Any ()) {
+		} else if (verb == "plane" && (arg == "next" || arg == "prev")) {
+			IxdalioPSPlaneSelect picker = Shown<IxdalioPSPlaneSelect> ().FirstOrDefault ();
+			if (picker == null) {
+				return "no plane picker on the screen";
+			}
 			if (arg == "next") {
-				Shown<IxdalioPSPlaneSelect> () [0].NextPlane ();
+				picker.NextPlane ();
 			} else {
-				Shown<IxdalioPSPlaneSelect> () [0].PrevPlane ();
+				picker.PrevPlane ();
 			}
 		} else if (verb == "restart") {
 			game.RestartLevel ();
