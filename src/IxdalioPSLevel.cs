@@ -8,7 +8,7 @@ using UnityEngine.UI;
 /// </summary>
 public class IxdalioPSLevel : MonoBehaviour {
 
-	private float levelTimer,timerUpdate = 0.01f;
+	private float levelTimer,timerUpdate = 0.01f, timerLast;
 	private IxdalioPSGameController game;
 	public string niceTimeGoal;
 	public float timeGoal = 20;
@@ -58,7 +58,9 @@ public class IxdalioPSLevel : MonoBehaviour {
 	
 	
 	public void TimeLevel () {
-		levelTimer = levelTimer + timerUpdate;
+		// Invoke fires at most once a frame, so add the time since the last tick, not timerUpdate.
+		levelTimer = levelTimer + Time.time - timerLast;
+		timerLast = Time.time;
 		niceTime = NiceTime (levelTimer);
 
 		game.UITimeNumbersText.text = niceTime;
@@ -90,6 +92,7 @@ public class IxdalioPSLevel : MonoBehaviour {
 	
 	
 	public void StartTimer () {
+		timerLast = Time.time;
 		Invoke ("TimeLevel", timerUpdate);
 	}
 	

@@ -88,7 +88,7 @@ public class JobTests : Game {
 		Assert.True (player.cacheRB.velocity.y > 0);
 		Say ("wait 0.8");
 		Assert.True (player.cacheRB.velocity.y < 0);
-		Assert.Equal ("0:01:28", game.UITimeNumbersText.text);
+		Assert.Equal ("0:01:29", game.UITimeNumbersText.text);
 		IxdalioPSRecorder.instance.StopRecord ();
 		Assert.Equal (129, IxdalioPSGhostContainer.instance.transform.GetChild (0).GetComponent<IxdalioPSGhost> ().ghostPositions.Count);
 		Say ("hold 0.2");
@@ -98,6 +98,11 @@ public class JobTests : Game {
 		Say ("hold 0.1");
 		Assert.Equal (player.gravityOff, player.cacheRB.gravityScale);
 		Assert.True (player.transform.position.y < player.maxFlightHeight + 1);
+		// At 60 frames a second, as on a phone, the timer still keeps real time.
+		Assert.Equal ("0:01:59", game.UITimeNumbersText.text);
+		Host.frameTime = 1f / 60;
+		Say ("wait 0.6");
+		Assert.Equal ("0:02:19", game.UITimeNumbersText.text);
 	}
 
 

@@ -36,15 +36,13 @@ public class RuleTests : Game {
 		StartLevel (1);
 		IxdalioPSLevel level = game.level;
 		level.starCounter = 3;
-		for (int i = 0; i < 150; i++) {
-			level.TimeLevel ();
-		}
+		level.StartTimer ();
+		Host.Run (1.5f);
 		level.Goal ();
 		Assert.Equal (1, PlayerPrefs.GetInt ("level_1_all"));
 		level.starCounter = 1;
-		for (int i = 0; i < 300; i++) {
-			level.TimeLevel ();
-		}
+		level.StartTimer ();
+		Host.Run (2.9f);
 		level.Crash ();
 		level.Crash ();
 		level.Crash ();

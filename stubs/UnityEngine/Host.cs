@@ -65,7 +65,9 @@ namespace UnityEngine {
 			public int frame;
 		}
 
-		const float frameTime = 0.01f, fixedTime = 0.02f;
+		// A frame is 0.01 s unless a caller sets another rate.
+		public static float frameTime = 0.01f;
+		const float fixedTime = 0.02f;
 		internal static readonly List<GameObject> objects = new List<GameObject> ();
 		internal static readonly List<Call> invokes = new List<Call> ();
 		internal static readonly List<(MonoBehaviour owner, IEnumerator routine)> routines = new List<(MonoBehaviour, IEnumerator)> ();
@@ -100,7 +102,7 @@ namespace UnityEngine {
 			}
 		}
 
-		// One frame of 0.01 s real time, in Unity's order. Invokes due at once keep the order they were set in.
+		// One frame of frameTime real time, in Unity's order. Invokes due at once keep the order they were set in.
 		public static void Frame () {
 			frame++;
 			double step = frameTime * (double)Time.timeScale;
@@ -163,6 +165,7 @@ namespace UnityEngine {
 			scenes.Clear ();
 			Rigidbody2D.touching.Clear ();
 			clock = fixedClock = 0;
+			frameTime = 0.01f;
 			frame = 0;
 			activeScene = -1;
 			Time.time = Time.deltaTime = 0;
