@@ -34,7 +34,7 @@ public class IxdalioPSPlayer : MonoBehaviour {
 	public AudioClip engineSound;
 
 	//Private variables//
-	private bool trust;//are we hitting the throttle?
+	private bool thrust;//are we hitting the throttle?
 
 	/// <summary>
 	/// Grows while diving and shrinks while throttling; clamped to 0..1 before each dive step so
@@ -157,8 +157,8 @@ public class IxdalioPSPlayer : MonoBehaviour {
 				//If there is a level running, or there is nothing described
 				if((game != null && game.mode == "Game") || game == null)
 				{
-					//If we are trusting
-					trust = true;
+					//If we are thrusting
+					thrust = true;
 					//If there is power left and the engine is not Running
 					if(life>0 && engineOn == false)
 					{
@@ -189,15 +189,15 @@ public class IxdalioPSPlayer : MonoBehaviour {
 				}
 			}
 		}
-		//If no longer trusting
+		//If no longer thrusting
 		if(Input.GetButtonUp("Jump") || Input.GetMouseButtonUp(0))
 		{
-			//We are no longer trusting
-			trust = false;
+			//We are no longer thrusting
+			thrust = false;
 		}
 	}
 	/// <summary>
-	/// Physics and engine sound run here; input is read in Update and handed over through the trust
+	/// Physics and engine sound run here; input is read in Update and handed over through the thrust
 	/// flag.
 	/// </summary>
 	public void FixedUpdate () {
@@ -206,8 +206,8 @@ public class IxdalioPSPlayer : MonoBehaviour {
 		{
 			//Make the engine sound oscilate just a little bit
 			float pitchOscillation = Mathf.Sin (Time.time*50)*0.5f;
-			//If we are trusting and below the plane ceiling
-			if(trust && cacheRB.position.y < maxFlightHeight)
+			//If we are thrusting and below the plane ceiling
+			if(thrust && cacheRB.position.y < maxFlightHeight)
 			{
 				//Throttle up baby!
 				Throttle();
@@ -216,7 +216,7 @@ public class IxdalioPSPlayer : MonoBehaviour {
 				//Make the pitch higher and oscillating
 				sound.pitch = pitchOscillation+3;
 			}
-			//We are not rusting
+			//We are not thrusting
 			else
 			{
 				//Oscillate the pitch of the engine
