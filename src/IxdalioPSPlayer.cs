@@ -124,7 +124,7 @@ public class IxdalioPSPlayer : MonoBehaviour {
 		sound = GetComponent<AudioSource>();
 		// The engine clip loops silently at volume 0 and FixedUpdate raises or fades the volume,
 		// so the clip is never restarted.
-		sound.GetComponent<AudioSource>().clip = engineSound;
+		sound.clip = engineSound;
 		sound.Play();
 		sound.volume = 0;
 		//If this is a game
@@ -247,7 +247,7 @@ public class IxdalioPSPlayer : MonoBehaviour {
 			}
 
 			//Constant force into the direction of the plane. This is not the slamming the plane forward, this is pushing it out to increase speed.
-			cacheRB.AddForce((Vector2)transform.right*800*enginePower*Time.deltaTime);
+			cacheRB.AddForce(transform.right*800*enginePower*Time.deltaTime);
 			//If player has reached the goal
 			if(reachedGoal)
 			{
@@ -296,7 +296,7 @@ public class IxdalioPSPlayer : MonoBehaviour {
 		if(life < 1)
 		{
 			//Get the life back
-			life = Mathf.Clamp01(life + Time.deltaTime);;
+			life = Mathf.Clamp01(life + Time.deltaTime);
 		}
 	}
 	//Crashing into things
