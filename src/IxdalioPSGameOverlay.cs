@@ -51,8 +51,7 @@ public class IxdalioPSGameOverlay : MonoBehaviour {
 	
 	
 	public void ChangeColorAlpha (float a) {
-		Color newColor = Color.clear;
-		newColor = fadeImage.color;
+		Color newColor = fadeImage.color;
 		newColor.a = a;
 		fadeImage.color = newColor;
 	}

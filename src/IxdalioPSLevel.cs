@@ -77,8 +77,7 @@ public class IxdalioPSLevel : MonoBehaviour {
 		int Seconds = Mathf.FloorToInt (f - Minutes * 60);
 		// Floored, as the seconds are; rounding showed 2.999 s as "0:02:100".
 		float centisecondsF = Mathf.FloorToInt ((f * 100) % 100);
-		string niceTime = string.Format("{0:0}:{1:00}:{2:00}", Minutes, Seconds, centisecondsF);
-		return niceTime;
+		return string.Format("{0:0}:{1:00}:{2:00}", Minutes, Seconds, centisecondsF);
 	}
 	
 	
