@@ -54,13 +54,6 @@ namespace UnityEngine.UI {
 	}
 }
 
-namespace UnityEngine.Serialization {
-
-	public class FormerlySerializedAsAttribute : Attribute {
-		public FormerlySerializedAsAttribute (string oldName) {}
-	}
-}
-
 namespace UnityEngine.Advertisements {
 
 	// Stand-in for the ad service: no network and no real ads. It is ready once initialised, and
