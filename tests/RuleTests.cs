@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The rules the jobs rest on: star goals, saved bests, the timer's format, ghosts, locks.
+/// The rules that play rests on: star goals, saved bests, the timer's format, ghosts, locks.
 /// </summary>
 public class RuleTests : Game {
 

@@ -6,9 +6,10 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
-/// One test a job, through the scenes the program loads, asserting on what the player sees.
+/// One test for each thing the game does, played through the scenes the program loads, asserting
+/// on what the player sees.
 /// </summary>
-public class JobTests : Game {
+public class PlayTests : Game {
 
 	[Fact]
 	public void StartShowsTheStartScreenMusicFadingOverlayAndOneAd () {
